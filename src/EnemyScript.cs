@@ -150,7 +150,14 @@ public class EnemyScript : MonoBehaviour
     void isLookingVrOrNon() {
         if (PlayerPrefs.GetString("GameMode") == "VR")
         {
-            lookingAtVR();
+            if (Application.platform == RuntimePlatform.Android)
+            {
+                lookingAtVR();
+            }
+            else
+            {
+                lookingAtVRWithOurTrigger();
+            }
         }
         else
         {
