@@ -27,9 +27,12 @@ public static class Program
         {
             if (line.Trim() == "") continue;
             System.Console.WriteLine("> " + line.Trim());
+            GameObject shown = Engine.objects.Count > 0 ? Engine.objects[0] : null;
             try
             {
                 Run(line);
+                // A scene loaded by the command is first seen after its first frame.
+                if (shown != null && !shown) Engine.Frame();
             }
             catch (System.Exception e) when (e is System.FormatException || e is System.IndexOutOfRangeException)
             {
@@ -108,11 +111,12 @@ public static class Program
             {
                 Vector3 d = enemy.transform.position - look.transform.position;
                 float bearing = signed((float)(System.Math.Atan2(d.x, d.z) * 180 / System.Math.PI) - e.y);
-                s.Append($"  {enemy.tag} at {Vector3.Distance(enemy.transform.position, look.transform.position):0.0} bearing {bearing:0}\n");
+                s.Append($"  {enemy.tag} at {Vector3.Distance(enemy.transform.position, look.transform.position):0.0} bearing {bearing:0;-0;0}\n");
             }
         }
         foreach (Text t in Object.FindObjectsOfType<Text>())
             if (t.enabled) s.Append($"{t.name}: \"{t.text}\" {colour(t.color)}\n");
+        foreach (Button b in Object.FindObjectsOfType<Button>()) s.Append($"{b.name} shown\n");
         foreach (TextMesh t in Object.FindObjectsOfType<TextMesh>()) s.Append($"{t.name}: \"{t.text}\" {colour(t.color)}\n");
         foreach (SinglePlanet planet in Object.FindObjectsOfType<SinglePlanet>())
         {
