@@ -186,7 +186,7 @@ namespace UnityEngine
         public Transform parent { get; private set; }
         internal readonly List<Transform> children = new List<Transform>();
 
-        public Quaternion localRotation { get => rotation; set => rotation = value; }
+        public Quaternion localRotation => rotation;
         public Vector3 forward => rotation * new Vector3(0, 0, 1);
 
         /// <summary>Turns by Euler angles about the object's own axes.</summary>
@@ -307,7 +307,7 @@ namespace UnityEngine
     public static class Time
     {
         public const float deltaTime = 1 / 60f;
-        public static int frameCount { get; internal set; }
+        internal static int frameCount;
         public static float time => frameCount * deltaTime;
     }
 
