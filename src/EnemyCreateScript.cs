@@ -225,15 +225,15 @@ public class EnemyCreateScript : MonoBehaviour
         {
             enemyDist = 3.0f;
         }
-        else if (enemyDist < 10)
+        else if (totalScore < 10)
         {
             enemyDist = 2.7f;
         }
-        else if (enemyDist < 20)
+        else if (totalScore < 20)
         {
             enemyDist = 2.5f;
         }
-        else if (enemyDist < 30)
+        else if (totalScore < 30)
         {
             enemyDist = 2.4f;
         }
