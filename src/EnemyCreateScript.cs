@@ -94,7 +94,7 @@ public class EnemyCreateScript : MonoBehaviour
             txtLife.color = Color.yellow;
         }
         else if (EnemyScript.totalPlayerHealth <= 40 ) {
-            txtLife.text = "|||||"; ;
+            txtLife.text = "|||||";
             txtLife.color = Color.red;
         }
     }

@@ -49,6 +49,5 @@ public class SinglePlanetBack : MonoBehaviour {
         {
             btnBackM();
         }
-        else { }
     }
 }
